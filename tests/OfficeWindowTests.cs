@@ -19,6 +19,13 @@ public class OfficeWindowTests(LoadedMod mod)
     }
 
     [Fact]
+    public void ToolbarLabelAndTitleAreTranslated()
+    {
+        Assert.Equal("Новый офис (мод)", mod.Toolbar.Buttons[0].Label.Value);
+        Assert.Equal("# Новый офис", mod.Window.Render().Split('\n')[0].TrimEnd());
+    }
+
+    [Fact]
     public void FocusPlusRaisesTotalAndSetsItsModifier()
     {
         mod.Click("Focus/CropYield", "PlusThin");
