@@ -17,6 +17,7 @@ namespace NewOfficeMod
 		private readonly IPropertiesDb m_propertiesDb;
 		private readonly PopsHealthManager m_popsHealthManager;
 		private readonly Dict<string, Label> m_valueLabels = new Dict<string, Label>();
+		private readonly Dict<string, Label> m_edictValueLabels = new Dict<string, Label>();
 		private static readonly Dict<string, PropertyId<Percent>> s_focusPropertyMap;
 		private static readonly Dict<string, PropertyId<Percent>> s_edictPropertyMap;
 		private static readonly Dict<string, string> s_iconPathFixes;
@@ -219,13 +220,9 @@ namespace NewOfficeMod
 			float totalBonus = GetEdictTotalBonus(edict.Id);
 			string totalBonusText = totalBonus >= 0 ? $"+{totalBonus}%" : $"{totalBonus}%";
 			var totalBonusLabel = new Label(new LocStrFormatted(totalBonusText)).FontBold().Width(40.px()).TextCenterMiddle().MarginRight(1.pt());
-			// Edict cards share m_valueLabels with the focus tab, and "ResearchEfficiency" appears
-			// in both maps. The first label registered under an id is kept, and later ones are
-			// never refreshed.
-			if (!m_valueLabels.ContainsKey(edict.Id))
-			{
-				m_valueLabels.Add(edict.Id, totalBonusLabel);
-			}
+			// Edict labels are kept apart from the focus tab's, because "ResearchEfficiency" appears
+			// in both maps.
+			m_edictValueLabels.Add(edict.Id, totalBonusLabel);
 			subRow.Add(totalBonusLabel);
 
 			row2.Add(subRow);
@@ -395,9 +392,9 @@ namespace NewOfficeMod
 		{
 			float totalBonus = GetEdictTotalBonus(edictId);
 			string bonusText = totalBonus >= 0 ? $"+{totalBonus}%" : $"{totalBonus}%";
-			if (m_valueLabels.ContainsKey(edictId))
+			if (m_edictValueLabels.ContainsKey(edictId))
 			{
-				m_valueLabels[edictId].SetValue(new LocStrFormatted(bonusText));
+				m_edictValueLabels[edictId].SetValue(new LocStrFormatted(bonusText));
 			}
 		}
 

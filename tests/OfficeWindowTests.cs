@@ -74,4 +74,15 @@ public class OfficeWindowTests(LoadedMod mod)
         mod.Click("Focus/FoodConsumption", "Minus128");
         Assert.Equal("+0%", mod.Total("Focus/FoodConsumption"));
     }
+
+    [Fact]
+    public void ResearchEfficiencyEdictAndFocusCardsShowTheirOwnTotals()
+    {
+        mod.Click("Edicts/ResearchEfficiency", "PlusThin");
+        Assert.Equal("+10%", mod.Total("Edicts/ResearchEfficiency"));
+        Assert.Equal("+0%", mod.Total("Focus/ResearchEfficiency"));
+        mod.Click("Focus/ResearchEfficiency", "PlusThin");
+        Assert.Equal("+5%", mod.Total("Focus/ResearchEfficiency"));
+        Assert.Equal("+10%", mod.Total("Edicts/ResearchEfficiency"));
+    }
 }
