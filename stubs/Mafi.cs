@@ -21,8 +21,7 @@ namespace Mafi
     /// <summary>A fixed-point number with 16 fractional bits.</summary>
     public readonly struct Fix32(int rawValue)
     {
-        public const int OneRaw = 1 << 16;
-        public int RawValue => rawValue;
+        private const int OneRaw = 1 << 16;
         public static Fix32 FromDouble(double value) => new((int)Math.Round(value * OneRaw));
         public double ToDouble() => (double)rawValue / OneRaw;
     }

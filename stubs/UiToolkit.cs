@@ -11,10 +11,7 @@ using Mafi.Unity.UiToolkit.Component;
 
 namespace Mafi.Unity.UiToolkit
 {
-    public readonly struct Px(int value, string unit)
-    {
-        public override string ToString() => value + unit;
-    }
+    public readonly struct Px(int value, string unit);
 
     public static class PxExtensions
     {
