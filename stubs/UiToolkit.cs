@@ -36,6 +36,8 @@ namespace Mafi.Unity.UiToolkit.Component
         /// <summary>What this component shows as text, or null.</summary>
         internal virtual string? Text => null;
 
+        public void Add(UiComponent child) => Children.Add(child);
+
         internal IEnumerable<UiComponent> All() => Children.SelectMany(c => c.All()).Prepend(this);
 
         /// <summary>Its own text on a line, then its children, one level deeper under a text.</summary>
@@ -77,16 +79,11 @@ namespace Mafi.Unity.UiToolkit.Component
 
 namespace Mafi.Unity.UiToolkit.Library
 {
-    public class Column : UiComponent
-    {
-        public Column Add(UiComponent child) { Children.Add(child); return this; }
-    }
+    public class Column : UiComponent;
 
     /// <summary>A row is written on one line: every text inside it, in order.</summary>
     public class Row(Px? gap = null) : UiComponent
     {
-        public Row Add(UiComponent child) { Children.Add(child); return this; }
-
         internal override void Write(StringBuilder sb, List<UiComponent> buttons, string indent) =>
             sb.AppendLine(indent + string.Join("  ", All().Select(c => c.Show(buttons)).Where(t => t != null)));
     }
@@ -94,7 +91,6 @@ namespace Mafi.Unity.UiToolkit.Library
     public class Grid(int columns, Px rowGap, Px columnGap) : UiComponent
     {
         public UiComponent Component => this;
-        public void Add(UiComponent child) => Children.Add(child);
     }
 
     public class Label(LocStrFormatted value) : UiComponent
@@ -131,7 +127,7 @@ namespace Mafi.Unity.UiToolkit.Library
     public class TabContainer : UiComponent
     {
         public void Add(LocStrFormatted title, UiComponent content, Scroll scroll) =>
-            Children.Add(new Tab(title.Value, content));
+            Add(new Tab(title.Value, content));
 
         private sealed class Tab : UiComponent
         {
@@ -140,7 +136,7 @@ namespace Mafi.Unity.UiToolkit.Library
             public Tab(string title, UiComponent content)
             {
                 m_title = title;
-                Children.Add(content);
+                Add(content);
             }
 
             internal override string? Text => "== " + m_title + " ==";
@@ -154,7 +150,7 @@ namespace Mafi.Unity.UiToolkit.Library
         protected void WindowSize(Px width, Px height) { }
         protected void MakeMovable() { }
         protected void EnablePinning() { }
-        protected void AddBodySingle(UiComponent? header, UiComponent body) => Children.Add(body);
+        protected void AddBodySingle(UiComponent? header, UiComponent body) => Add(body);
 
         /// <summary>The window as text, its buttons numbered from 1.</summary>
         public string Render()
