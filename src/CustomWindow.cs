@@ -18,6 +18,7 @@ namespace NewOfficeMod
 		private readonly PopsHealthManager m_popsHealthManager;
 		private readonly Dict<string, Label> m_valueLabels = new Dict<string, Label>();
 		private readonly Dict<string, Label> m_edictValueLabels = new Dict<string, Label>();
+		private float m_appliedGrowthBoost;
 		private static readonly Dict<string, PropertyId<Percent>> s_focusPropertyMap;
 		private static readonly Dict<string, PropertyId<Percent>> s_edictPropertyMap;
 		private static readonly Dict<string, string> s_iconPathFixes;
@@ -297,10 +298,11 @@ namespace NewOfficeMod
 				case EdictType.PopulationGrowthBoost:
 					if (m_popsHealthManager != null)
 					{
-						// Converts the total from percent points, so 20 becomes 0.20 for a 20%
-						// birth increase.
-						var boostPercent = Percent.FromFix32(Fix32.FromDouble(bonus / 100f));
+						// Birth increases add up, so only the change since the last click is added
+						// (in percent points, so 20 becomes 0.20) and their sum stays the total.
+						var boostPercent = Percent.FromFix32(Fix32.FromDouble((bonus - m_appliedGrowthBoost) / 100f));
 						m_popsHealthManager.AddBirthIncrease(BirthRateCategories.Edicts, boostPercent, null);
+						m_appliedGrowthBoost = bonus;
 					}
 					break;
 

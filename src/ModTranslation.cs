@@ -123,12 +123,8 @@ internal static class ModTranslation
 
     private static string Unescape(string s)
     {
-        // Escaped quotes are replaced before backslashes, so a literal backslash followed by n in
-        // the file can still become a newline.
-        return s.Replace("\\\"", "\"")
-                .Replace("\\\\", "\\")
-                .Replace("\\n", "\n")
-                .Replace("\\t", "\t");
+        // One pass, so an escaped backslash followed by n in the file stays a backslash and an n.
+        return Regex.Replace(s, @"\\([""\\nt])", m => m.Groups[1].Value switch { "n" => "\n", "t" => "\t", var c => c });
     }
 
     private static void AddRange(this Dictionary<string, string> dict, Dictionary<string, string> other)

@@ -66,6 +66,10 @@ public class OfficeWindowTests(LoadedMod mod)
         var (category, increase) = mod.Pops.BirthIncreases.Last();
         Assert.Equal(BirthRateCategories.Edicts, category);
         Assert.Equal("10%", increase.ToString());
+        // Increases add up: after + + -, they sum to the card's +10%, not to 10 + 20 + 10.
+        mod.Click("Edicts/PopGrowthBoost", "PlusThin");
+        mod.Click("Edicts/PopGrowthBoost", "Minus128");
+        Assert.Equal(10, mod.Pops.BirthIncreases.Sum(b => double.Parse(b.Increase.ToString().TrimEnd('%'))));
     }
 
     [Fact]
