@@ -16,7 +16,7 @@ namespace NewOfficeMod
 	{
 		private readonly IPropertiesDb m_propertiesDb;
 		private readonly PopsHealthManager m_popsHealthManager;
-		private readonly Dict<string, Label> m_valueLabels = new Dict<string, Label>();
+		private readonly Dict<string, Label> m_focusValueLabels = new Dict<string, Label>();
 		private readonly Dict<string, Label> m_edictValueLabels = new Dict<string, Label>();
 		private float m_appliedGrowthBoost;
 		private static readonly Dict<string, PropertyId<Percent>> s_focusPropertyMap;
@@ -118,7 +118,7 @@ namespace NewOfficeMod
 				var totalBonusLabel = new Label(new LocStrFormatted(totalBonusText)).FontBold().Width(40.px()).TextCenterMiddle().MarginRight(1.pt());
 				// Focus ids must be unique, because Add throws on a duplicate key and would abort
 				// building the window.
-				m_valueLabels.Add(effect.Id, totalBonusLabel);
+				m_focusValueLabels.Add(effect.Id, totalBonusLabel);
 				subRow.Add(totalBonusLabel);
 
 				row2.Add(subRow);
@@ -384,9 +384,9 @@ namespace NewOfficeMod
 		{
 			float totalBonus = GetFocusTotalBonus(effectId);
 			string bonusText = totalBonus >= 0 ? $"+{totalBonus}%" : $"{totalBonus}%";
-			if (m_valueLabels.ContainsKey(effectId))
+			if (m_focusValueLabels.ContainsKey(effectId))
 			{
-				m_valueLabels[effectId].SetValue(new LocStrFormatted(bonusText));
+				m_focusValueLabels[effectId].SetValue(new LocStrFormatted(bonusText));
 			}
 		}
 
