@@ -104,8 +104,8 @@ namespace NewOfficeMod
         public static extern IntPtr GetFocusEffectIconPath(int index);
 
         /// <summary>
-        /// The returned int is the raw value that UIEdictEffect.EdictType is filled from, so its
-        /// numbering has to match the managed EdictType enum.
+        /// The returned int is a raw EdictType value, like the edict lists' EdictType accessors, so
+        /// its numbering has to match the managed EdictType enum.
         /// </summary>
         [DllImport("NewOfficeModCore.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int GetFocusEffectEdictType(int index);
